@@ -121,9 +121,10 @@ public static class Program
         int step = 0;
         do
         {
-            if (PitchedBall() != ball)
+            GameObject pitched = PitchedBall();
+            if (pitched != ball)
             {
-                ball = PitchedBall();
+                ball = pitched;
                 step = 0;
                 if (GameManager.Instance.BattingSession && !ReadSwipe(input, out swipe))
                     return;
