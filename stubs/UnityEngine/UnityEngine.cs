@@ -262,10 +262,10 @@ namespace UnityEngine
 
         private static List<T> All<T>() => Objects.SelectMany(o => o.components.OfType<T>()).ToList();
 
-        private static void Send(string message, params object[] args)
+        private static void Send(string message)
         {
             foreach (MonoBehaviour b in All<MonoBehaviour>().Where(b => started.Contains(b) && Live(b)))
-                Call(b, message, args);
+                Call(b, message);
         }
 
         private static void Call(MonoBehaviour b, string message, params object[] args)
