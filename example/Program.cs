@@ -116,12 +116,11 @@ public static class Program
     public static void Play(TextReader input)
     {
         Controller controller = GameObject.FindWithTag("GameController").GetComponent<Controller>();
-        GameObject ball = null, camera = null;
+        GameObject ball = null, pitched = null, camera = null;
         float[] swipe = null;
         int step = 0;
         do
         {
-            GameObject pitched = PitchedBall();
             if (pitched != ball)
             {
                 ball = pitched;
@@ -146,7 +145,8 @@ public static class Program
             if (seen != camera)
                 Console.WriteLine("[camera] " + seen?.name);
             camera = seen;
-        } while (PitchedBall() != null);
+            pitched = PitchedBall();
+        } while (pitched != null);
     }
 
     private static bool ReadSwipe(TextReader input, out float[] swipe)
