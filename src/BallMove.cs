@@ -235,7 +235,7 @@ public class BallMove : MonoBehaviour
             StopBall();
             Destroy();
 
-            // This still counts because WaitToDestory reads Score only after its 2.5 s wait.
+            // This still counts because WaitToDestroy reads Score only after its 2.5 s wait.
             Score += 100;
         }
 
@@ -315,10 +315,10 @@ public class BallMove : MonoBehaviour
 
     private void Destroy()
     {
-        StartCoroutine(WaitToDestory());
+        StartCoroutine(WaitToDestroy());
     }
-    #region wait_to_destory
-    private IEnumerator WaitToDestory()
+    #region wait_to_destroy
+    private IEnumerator WaitToDestroy()
     {
         yield return new WaitForSeconds(2.5f);
 

@@ -309,10 +309,10 @@ public class BowlingBallScript : MonoBehaviour {
 
     private void Destroy()
     {
-        StartCoroutine(WaitToDestory());
+        StartCoroutine(WaitToDestroy());
     }
-    #region wait_to_destory
-    private IEnumerator WaitToDestory()
+    #region wait_to_destroy
+    private IEnumerator WaitToDestroy()
     {
         yield return new WaitForSeconds(2.5f);
 
