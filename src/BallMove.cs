@@ -156,34 +156,34 @@ public class BallMove : MonoBehaviour
 
             // This uses the raw swipe length, not the 400-capped one. Example: 100 over DeltaTime
             // 10 gives 250.
-            float forceFaxY = 25 * Vector3.Distance(playerScript.StartPosi, playerScript.EndPosi) / playerScript.DeltaTime;
+            float forceY = 25 * Vector3.Distance(playerScript.StartPosi, playerScript.EndPosi) / playerScript.DeltaTime;
 
             // The cap depends on the angle band: (80,88] caps at 300, (75,80] at 280, (50,75] at
             // 270, and any other angle at 350.
-            if (GetAngle() <= 88f && GetAngle() > 80f && forceFaxY > 300)
+            if (GetAngle() <= 88f && GetAngle() > 80f && forceY > 300)
             {
-                forceFaxY = 300;
+                forceY = 300;
             }
 
-            else if (GetAngle() <= 80f && GetAngle() > 75f && forceFaxY > 280)
+            else if (GetAngle() <= 80f && GetAngle() > 75f && forceY > 280)
             {
-                forceFaxY = 280;
+                forceY = 280;
             }
 
-            else if (GetAngle() <= 75f && GetAngle() > 50 && forceFaxY > 270)
+            else if (GetAngle() <= 75f && GetAngle() > 50 && forceY > 270)
             {
-                forceFaxY = 270;
+                forceY = 270;
             }
 
-            else if (forceFaxY > 350)
+            else if (forceY > 350)
             {
-                forceFaxY = 350;
+                forceY = 350;
             }
 
             // ForceMode.Force is applied once, so it acts for only one physics step.
-            gameObject.GetComponent<Rigidbody>().AddForce(0, forceFaxY, 0);
+            gameObject.GetComponent<Rigidbody>().AddForce(0, forceY, 0);
 
-            if (forceFaxY > 60f)
+            if (forceY > 60f)
             {
                 OnFollowCam(true);
             }
