@@ -22,8 +22,6 @@ public class BowlingBallScript : MonoBehaviour {
     private float forceFac;
     private float AngleRotate;
 
-    private Vector3 v2;
-
     public Vector3 elevation;
     private bool isStrike;
     private bool isCatch;
