@@ -33,7 +33,6 @@ public class BallMove : MonoBehaviour
     private Vector3 groundBump;
 
     private float forceFac;
-    private Vector3 v2;
 
     private int Score = 0;
 
@@ -217,11 +216,9 @@ public class BallMove : MonoBehaviour
     private float GetAngle()
     {
 
-        v2 = playerScript.EndPosi - playerScript.StartPosi;
-        // 57.29578 converts radians to degrees. The result is in (-180, 180], and 90 is a
-        // straight-up swipe.
-        float angle = Mathf.Atan2(v2.y, v2.x) * 57.29578f;
-        return angle;
+        Vector3 swipe = playerScript.EndPosi - playerScript.StartPosi;
+        // The result is in (-180, 180], and 90 is a straight-up swipe.
+        return Mathf.Atan2(swipe.y, swipe.x) * Mathf.Rad2Deg;
     }
 
     private void OnCollisionEnter(Collision col)

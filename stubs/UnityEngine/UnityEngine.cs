@@ -52,6 +52,7 @@ namespace UnityEngine
 
     public static class Mathf
     {
+        public const float Rad2Deg = 57.29578f;
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
         public static int RoundToInt(float f) => (int)Math.Round(f);
     }
@@ -138,7 +139,7 @@ namespace UnityEngine
         {
             Vector3 d = target.position - position;
             float flat = (float)Math.Sqrt(d.x * d.x + d.z * d.z);
-            rotation = Quaternion.Euler(new Vector3(-Mathf.Atan2(d.y, flat) * 57.29578f, Mathf.Atan2(d.x, d.z) * 57.29578f, 0));
+            rotation = Quaternion.Euler(new Vector3(-Mathf.Atan2(d.y, flat) * Mathf.Rad2Deg, Mathf.Atan2(d.x, d.z) * Mathf.Rad2Deg, 0));
         }
     }
 
