@@ -100,7 +100,7 @@ public class BallMove : MonoBehaviour
         gameObject.GetComponent<Rigidbody>().isKinematic = false;
         // MoveTowards is a world-space offset but is applied as a relative force, so it is read
         // along the ball's local axes.
-        gameObject.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(MoveTowards.x, MoveTowards.y,MoveTowards.z) * forceRandom,ForceMode.Impulse);
+        gameObject.GetComponent<Rigidbody>().AddRelativeForce(MoveTowards * forceRandom,ForceMode.Impulse);
         gameObject.GetComponent<ConstantForce>().force = new Vector3(0, 4.86f, 0);
     }
 
@@ -136,7 +136,7 @@ public class BallMove : MonoBehaviour
             // Drops the pitch's momentum so only the hit forces below move the ball.
             gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
             // The swipe angle sets the yaw. A 90° swipe gives 0; a 60° swipe gives 30.
-            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, -1 * ((GetAngle()) - 90f), 0));
+            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, -1 * (GetAngle() - 90f), 0));
             float distance = Vector3.Distance(playerScript.StartPosi, playerScript.EndPosi);
 
             if (distance > 400f)

@@ -112,7 +112,7 @@ public class BowlingBallScript : MonoBehaviour {
         MoveTowards = movePoint.transform.position - gameObject.transform.position;
 
         gameObject.GetComponent<Rigidbody>().isKinematic = false;
-        gameObject.GetComponent<Rigidbody>().AddRelativeForce(new Vector3(MoveTowards.x, MoveTowards.y, MoveTowards.z) * 0.2f, ForceMode.Impulse);
+        gameObject.GetComponent<Rigidbody>().AddRelativeForce(MoveTowards * 0.2f, ForceMode.Impulse);
 
         gameObject.GetComponent<ConstantForce>().force = new Vector3(0, 1.86f, 0);
     }
@@ -162,7 +162,7 @@ public class BowlingBallScript : MonoBehaviour {
         GetComponent<ConstantForce>().enabled = false;
             gameObject.GetComponent<Rigidbody>().velocity = Vector3.zero;
             // AngleRotate acts as a swipe angle: 90 gives 0 yaw.
-            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, -1 * ((AngleRotate) - 90f), 0));
+            gameObject.transform.rotation = Quaternion.Euler(new Vector3(0, -1 * (AngleRotate - 90f), 0));
             gameObject.GetComponent<Rigidbody>().AddRelativeForce(-(new Vector3(StrikePosi.transform.position.x, 0, StrikePosi.transform.position.z)) *(forceFac/2), ForceMode.Impulse);
 
             gameObject.GetComponent<Rigidbody>().AddForce(0, forceY, 0);
