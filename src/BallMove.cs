@@ -25,7 +25,7 @@ public class BallMove : MonoBehaviour
     private bool isStrike;
 
 
-    private bool isHomeRun = false;
+    private bool isDecided = false;
     private bool isGroundtouch = false;
     private bool isFoul = false;
     private bool isKeeper = false;
@@ -223,11 +223,11 @@ public class BallMove : MonoBehaviour
 
     private void OnCollisionEnter(Collision col)
     {
-        if (col.gameObject.CompareTag("home") && !isHomeRun && !isGroundtouch)
+        if (col.gameObject.CompareTag("home") && !isDecided && !isGroundtouch)
         {
-            // isHomeRun also marks the result as decided. It blocks a second home hit and the
-            // distance points in AddScore.
-            isHomeRun = true;
+            // Set also by a wall or the keeper, isDecided blocks a second home hit and the distance
+            // points in AddScore.
+            isDecided = true;
             ContScript.HomeRun();
             StopBall();
             Destroy();
@@ -248,7 +248,7 @@ public class BallMove : MonoBehaviour
         if (col.gameObject.CompareTag("notHome"))
         {
 
-            isHomeRun = true;
+            isDecided = true;
 
             Debug.Log("tocuhed foul");
 
@@ -263,7 +263,7 @@ public class BallMove : MonoBehaviour
 
         if (col.gameObject.CompareTag("keeper"))
         {
-            isHomeRun = true;
+            isDecided = true;
 
             // A struck ball reaching the keeper is a foul. An unstruck one is given back to
             // BallLeft in an inning or batting session.
@@ -297,7 +297,7 @@ public class BallMove : MonoBehaviour
         if (col.gameObject.tag.Equals("foulWall")) {
             ContScript.Foul();
             isFoul = true;
-            isHomeRun = true;
+            isDecided = true;
 
             StopBall();
             Destroy();
@@ -334,7 +334,7 @@ public class BallMove : MonoBehaviour
 
     private void AddScore()
     {
-        if (!isHomeRun && !isFoul) {
+        if (!isDecided && !isFoul) {
             // Distance points need a ground landing at x below the player and more than 15 units
             // away. They are the rounded distance, so 42.6 units scores 43.
             if (groundBump.x < GameObject.FindWithTag("Player").transform.position.x && !isKeeper && Vector3.Distance(groundBump,GameObject.FindWithTag("Player").transform.position) > 15) {

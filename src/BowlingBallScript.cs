@@ -32,7 +32,7 @@ public class BowlingBallScript : MonoBehaviour {
     public GameObject StrikePosi;
 
 
-    private bool isHomeRun = false;
+    private bool isDecided = false;
     private bool isGroundtouch = false;
     private bool isFoul = false;
     private bool isKeeper = false;
@@ -240,9 +240,9 @@ public class BowlingBallScript : MonoBehaviour {
 
     private void OnCollisionEnter(Collision col)
     {
-        if (col.gameObject.CompareTag("home") && !isHomeRun && !isGroundtouch)
+        if (col.gameObject.CompareTag("home") && !isDecided && !isGroundtouch)
         {
-            isHomeRun = true;
+            isDecided = true;
             StopBall();
             Destroy();
 
@@ -261,7 +261,7 @@ public class BowlingBallScript : MonoBehaviour {
         if (col.gameObject.CompareTag("notHome"))
         {
 
-            isHomeRun = true;
+            isDecided = true;
 
             Debug.Log("tocuhed foul");
 
@@ -274,7 +274,7 @@ public class BowlingBallScript : MonoBehaviour {
 
         if (col.gameObject.CompareTag("keeper"))
         {
-            isHomeRun = true;
+            isDecided = true;
 
             if (isStrike)
             {
@@ -292,7 +292,7 @@ public class BowlingBallScript : MonoBehaviour {
     {
         if (col.gameObject.tag.Equals("foulWall")) {
             isFoul = true;
-            isHomeRun = true;
+            isDecided = true;
 
             StopBall();
             Destroy();
@@ -333,7 +333,7 @@ public class BowlingBallScript : MonoBehaviour {
 
     private void AddScore()
     {
-        if (!isHomeRun && !isFoul)
+        if (!isDecided && !isFoul)
         {
 
             if (groundBump.x < GameObject.FindWithTag("Player").transform.position.x && !isKeeper && Vector3.Distance(groundBump, GameObject.FindWithTag("Player").transform.position) > 15)
